@@ -110,7 +110,7 @@ namespace DragonCommanderBeta
                     }
                     if (arg.ToLower().StartsWith("/url=http://"))
                     {
-                        testURL = arg;
+                        testURL = arg.Substring("/url=".Length);
                     }
                     if (arg.ToLower() == "/testpath")
                     {
@@ -149,8 +149,7 @@ namespace DragonCommanderBeta
                 // launcher exits.
                 if (System.IO.File.Exists(startInfo.WorkingDirectory + "\\" + BetaUploader.Properties.Settings.Default.Application))
                 {
-
-
+                    startInfo.FileName = startInfo.WorkingDirectory + "\\" + BetaUploader.Properties.Settings.Default.Application;
                     using (var process = Process.Start(startInfo))
                     {
                         // Blocks until the game exits, so the upload offer only comes afterwards.
