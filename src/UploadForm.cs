@@ -32,11 +32,12 @@ namespace DragonCommanderBeta
 
         private void uploadButton_Click(object sender, EventArgs e)
         {
+            var client = new WebClient();
             try
             {
                 foreach (string fileName in reportList.Items)
                 {
-                    new WebClient().UploadFile(uploadURL, Path.Combine(reportFolder, fileName));
+                    client.UploadFile(uploadURL, Path.Combine(reportFolder, fileName));
                     Program.WriteSubRegValue("Uploaded", fileName, "yes");
                 }
             }

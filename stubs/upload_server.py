@@ -5,17 +5,18 @@ from http.server import BaseHTTPRequestHandler, HTTPServer
 
 
 class Handler(BaseHTTPRequestHandler):
-    def do_GET(self, files=()):
+    def do_POST(self):
+        form = b"Content-Type: " + self.headers["Content-Type"].encode() + b"\r\n\r\n" + self.rfile.read(int(self.headers["Content-Length"]))
+        files = [part for part in email.message_from_bytes(form, policy=email.policy.HTTP).iter_parts() if part.get_filename()]
         for part in files:
             name = os.path.basename(part.get_filename())
             open(os.path.join(sys.argv[2], name), "wb").write(part.get_payload(decode=True))
             print(name, flush=True)
-        self.send_response(200 if files else 400)
-        self.end_headers()
+        self.do_GET(200 if files else 400)
 
-    def do_POST(self):
-        form = b"Content-Type: " + self.headers["Content-Type"].encode() + b"\r\n\r\n" + self.rfile.read(int(self.headers["Content-Length"]))
-        self.do_GET([part for part in email.message_from_bytes(form, policy=email.policy.HTTP).iter_parts() if part.get_filename()])
+    def do_GET(self, code=400):
+        self.send_response(code)
+        self.end_headers()
 
 
 HTTPServer(("localhost", int(sys.argv[1])), Handler).serve_forever()
