@@ -15,6 +15,7 @@ namespace DragonCommanderBeta
             if (subKeyKey != null)
             {
                 object o = subKeyKey.GetValue(key, defaultString);
+                subKeyKey.Close();
                 // The stored value must be a string, or this cast throws.
                 return (string)o;
             }
@@ -28,6 +29,7 @@ namespace DragonCommanderBeta
             if (subKeyKey != null)
             {
                 object o = subKeyKey.GetValue(key, defaultString);
+                subKeyKey.Close();
                 return (string)o;
             }
             else return defaultString;
@@ -43,6 +45,7 @@ namespace DragonCommanderBeta
                 subKeyKey = currentUserKey.CreateSubKey("Software\\Selnotra Studios\\Beta Uploader\\" + subKey);
             }
             subKeyKey.SetValue(key, value);
+            subKeyKey.Close();
         }
 
         public static void WriteRegValue(string key, string value)
@@ -54,6 +57,7 @@ namespace DragonCommanderBeta
                 subKeyKey = currentUserKey.CreateSubKey("Software\\Selnotra Studios\\Beta Uploader");
             }
             subKeyKey.SetValue(key, value);
+            subKeyKey.Close();
         }
 
         /// <summary>
