@@ -158,7 +158,6 @@ namespace DragonCommanderBeta
                     {
                         // Blocks until the game exits, so the upload offer only comes afterwards.
                         process.WaitForExit();
-                        int returnCode = process.ExitCode;
 
                         if (allowUploadNoMatterWhat)
                         {
